@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Renvetra.Onyx.Core.Messages.Responses;
-using Renvetra.Onyx.Login.Messages.Responses;
 
 [RequireComponent(typeof(GameObjectProperty))]
 public class CardUnlocker : MonoBehaviour {
@@ -288,8 +287,8 @@ public class CardUnlocker : MonoBehaviour {
 
         } else {
 
-            // On failure the input window reopens for another attempt; the error code is not
-            // routed to PlatformErrorHandler here.
+            // On failure the code's message shows and the input window reopens for another attempt.
+            PlatformErrorHandler(result.ErrorCode);
             InputWindow.SetActive(true);
             SubmitButton.SetActive(true);
 

@@ -311,5 +311,7 @@ public enum ObjectLevel
     MainWindow,
     ModeSelection,
     SubWindow,
-    None
+    None,
+    InGame,
+    ExitButton
 }

@@ -15,6 +15,7 @@ public class TimeKeeper : MonoBehaviour
     {
         azanSync = GetComponent<AzanSync>();
         notificationCaller = GetComponent<NotificationCaller>();
+        CheckTimeSet();
     }
 
     public void CheckTimeSet()

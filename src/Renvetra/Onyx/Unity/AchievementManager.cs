@@ -28,6 +28,7 @@ namespace Renvetra.Onyx.Unity
             // Each call creates a new panel and overwrites the reference, so only the latest one
             // is destroyed by HideAchievementUI.
             _achievePanelInstance = GameObject.Instantiate(_achievePanelPrefab);
+            OnyxManager.Instance.Analytics.SendAchievementView();
         }
 
         public void HideAchievementUI()
@@ -51,6 +52,7 @@ namespace Renvetra.Onyx.Unity
         public AchievementObject GetAchievement(string achievementId)
         {
             AchievementObject achievement = new AchievementObject();
+            achievement.Id = achievementId;
             return achievement;
         }
 

@@ -1,3 +1,7 @@
+using System;
+using System.Globalization;
+using Firebase.Analytics;
+using GameAnalyticsSDK;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -134,31 +138,54 @@ namespace Renvetra.Onyx.Unity
         }
 
         /// <summary>
-        /// The logging sinks have empty bodies, so every event above is dropped until these are
-        /// filled in.
+        /// The GA sinks send design events to GameAnalytics, the Firebase sinks log events to
+        /// Firebase Analytics.
         /// </summary>
         internal void LogEventGA(string eventName) {
+            GameAnalytics.NewDesignEvent(eventName);
         }
 
         internal void LogEventGA(string eventName, float eventValue) {
+            GameAnalytics.NewDesignEvent(eventName, eventValue);
         }
 
         internal void LogEventFirebase(string eventName) {
+            FirebaseAnalytics.LogEvent(eventName);
         }
 
         internal void LogEventFirebase(string eventName, string eventParam, double paramValue) {
+            FirebaseAnalytics.LogEvent(eventName, eventParam, paramValue);
         }
 
         internal void LogEventFirebase(string eventName, string eventParam, int paramValue) {
+            FirebaseAnalytics.LogEvent(eventName, eventParam, paramValue);
         }
 
         internal void LogEventFirebase(string eventName, string eventParam, long paramValue) {
+            FirebaseAnalytics.LogEvent(eventName, eventParam, paramValue);
         }
 
         internal void LogEventFirebase(string eventName, string eventParam, string paramValue) {
+            FirebaseAnalytics.LogEvent(eventName, eventParam, paramValue);
         }
 
+        /// <summary>
+        /// Whole numbers go out as long and fractions as double parameters; any other value as its
+        /// text.
+        /// </summary>
         internal void LogEventFirebase(string eventName, string[] eventParams, object[] paramValues) {
+            Parameter[] parameters = new Parameter[eventParams.Length];
+            for (int i = 0; i < eventParams.Length; i++) {
+                object value = paramValues[i];
+                if (value is long || value is int) {
+                    parameters[i] = new Parameter(eventParams[i], Convert.ToInt64(value));
+                } else if (value is double || value is float) {
+                    parameters[i] = new Parameter(eventParams[i], Convert.ToDouble(value));
+                } else {
+                    parameters[i] = new Parameter(eventParams[i], Convert.ToString(value, CultureInfo.InvariantCulture));
+                }
+            }
+            FirebaseAnalytics.LogEvent(eventName, parameters);
         }
     }
 }

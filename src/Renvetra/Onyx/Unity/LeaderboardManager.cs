@@ -44,9 +44,20 @@ namespace Renvetra.Onyx.Unity
             }
         }
 
+        /// <summary>
+        /// Opens the panel and loads that board; its view is reported under the loaded name.
+        /// </summary>
         public void ShowLeaderboardUI(string leaderboardId)
         {
-
+            ShowLeaderboardUI();
+            LeaderboardObject lb = CreateLeaderboard(leaderboardId);
+            lb.LoadData(delegate (ServerResponseMessage response)
+            {
+                if (response.ErrorCode == 0)
+                {
+                    OnyxManager.Instance.Analytics.SendLeaderboardView(leaderboardId, lb.Name);
+                }
+            });
         }
 
         public LeaderboardCollection CreateLeaderboards()

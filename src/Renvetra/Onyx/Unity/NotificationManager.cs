@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Renvetra.Onyx.Unity
 {
     /// <summary>
-    /// Every member is an empty body, so subscriptions, tags and posts have no effect.
+    /// Passes push subscription, tags and notification posts to OneSignal.
     /// </summary>
     public class NotificationManager
     {
@@ -16,37 +16,40 @@ namespace Renvetra.Onyx.Unity
         
         internal void Init()
         {
-            
+            OneSignal.StartInit(OnyxManager.Instance.PushAppId).EndInit();
         }
         
         public void SetSubscription(bool enable)
         {
-            
+            OneSignal.SetSubscription(enable);
         }
         
         public void AddTag(string key, string value)
         {
-            
+            OneSignal.SendTag(key, value);
         }
 
         public void AddTags(Dictionary<string, string> tags)
         {
-            
+            OneSignal.SendTags(tags);
         }
 
         public void RemoveTag(string key)
         {
-            
+            OneSignal.DeleteTag(key);
         }
 
         public void RemoveTags(List<string> keys)
         {
-            
+            OneSignal.DeleteTags(keys);
         }
 
         public void PostNotification(List<string> recipientUserIds, string templateId)
         {
-            
+            Dictionary<string, object> notification = new Dictionary<string, object>();
+            notification["template_id"] = templateId;
+            notification["include_player_ids"] = recipientUserIds;
+            OneSignal.PostNotification(notification);
         }
         
     }

@@ -173,10 +173,7 @@ namespace Renvetra.Onyx.Unity.Externals
             Debug.LogWarning("AppsFlyerTrackerCallbacks:: got conversion data error = " + error);
             AnalyticsManager analytics = OnyxManager.Instance.Analytics;
             analytics.LogEventGA($"Onyx:External:AppFlyer:error:{error}");
-            // string.Format is given a format string with no placeholders, so the event name
-            // "Onyx_External_AppFlyer_error" is passed on its own and the other arguments do not
-            // appear in it.
-            analytics.LogEventFirebase(string.Format("Onyx_External_AppFlyer_error", "error_message", error));
+            analytics.LogEventFirebase("Onyx_External_AppFlyer_error", "error_message", error);
         }
     }
 }

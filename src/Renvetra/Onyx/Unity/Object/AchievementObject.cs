@@ -18,24 +18,45 @@ namespace Renvetra.Onyx.Unity.Object
         }
 
         /// <summary>
-        /// Fills the fields with fixed sample values derived from Id and reports success without
-        /// any network call.
+        /// Loads the user's achievements from the server and fills the fields from the one whose id
+        /// is Id. Reports false when the request fails or no achievement has that id.
         /// </summary>
         public void LoadData(Action<bool> callback)
         {
-            Name        = string.Format("Ach-{0}", Id);
-            Description = string.Format("DescAch-{0}", Id);
-            ImageUrl    = "https://images.example/achievement/achievement.png";
-            Progress    = 50;
-            if (callback != null) { callback(true); }
+            OnyxManager om = OnyxManager.Instance;
+            Central.Core.Requests.Central.Achievement.GetAchievementRequest request = new Central.Core.Requests.Central.Achievement.GetAchievementRequest();
+            request.OnComplete += delegate (Central.Core.Messages.Responses.ServerResponseAchievementMessage response)
+            {
+                bool found = false;
+                if (response.ErrorCode == 0)
+                {
+                    foreach (Central.Core.Messages.Responses.AchievementData ach in response.MultiData)
+                    {
+                        if ("" + ach.Id == Id)
+                        {
+                            Name        = ach.Name;
+                            Description = ach.Description;
+                            ImageUrl    = ach.ImageUrl;
+                            Progress    = ach.Progress;
+                            found = true;
+                        }
+                    }
+                }
+                if (callback != null) { callback(found); }
+            };
+            request.SendRequest(long.Parse(om.GameId), long.Parse(om.User.Profile.UserId), om._apiKey, om.SessionId, om._tokenStr);
         }
 
         /// <summary>
-        /// Ignores progress and always reports success.
+        /// Submits progress for this achievement; the callback gets true when the server accepted
+        /// it.
         /// </summary>
         public void SendProgress(float progress, Action<bool> callback)
         {
-            if (callback != null) { callback(true); }
+            OnyxManager.Instance.Achievement.SendProgress(Id, (long)progress, delegate (Core.Messages.Responses.ServerResponseMessage response)
+            {
+                if (callback != null) { callback(response.ErrorCode == 0); }
+            });
         }
     }
 }

@@ -15,26 +15,32 @@ namespace Renvetra.Onyx.Unity.Object
         }
 
         /// <summary>
-        /// Replaces the list with two fixed sample entries that both have Id "0", so ids are not
-        /// unique here.
+        /// Replaces the list with the game's leaderboards from the server; the callback gets true
+        /// when the list loaded.
         /// </summary>
         public void LoadData(Action<bool> callback)
         {
             Leaderboards.Clear();
 
-            LeaderboardObject lb = new LeaderboardObject();
-            lb.Id = "0";
-            lb.Name = "LeaderboardObject num 1";
-            lb.IconUrl = string.Empty;
-            Leaderboards.Add(lb);
+            OnyxManager om = OnyxManager.Instance;
+            Central.Core.Requests.Central.Leaderboard.GetLeaderboardListRequest request = new Central.Core.Requests.Central.Leaderboard.GetLeaderboardListRequest();
+            request.OnComplete += delegate (Leaderboard.Core.Messages.Responses.ServerResponseLeaderboardListMessage response)
+            {
+                if (response.ErrorCode == 0)
+                {
+                    foreach (Leaderboard.Core.Messages.Responses.LeaderboardListData data in response.MultiData)
+                    {
+                        LeaderboardObject lb = new LeaderboardObject();
+                        lb.Id = data.Id.ToString();
+                        lb.Name = data.Name;
+                        lb.IconUrl = data.IconUrl;
+                        Leaderboards.Add(lb);
+                    }
+                }
 
-            lb = new LeaderboardObject();
-            lb.Id = "0";
-            lb.Name = "LeaderboardObject num 2";
-            lb.IconUrl = string.Empty;
-            Leaderboards.Add(lb);
-
-            if (callback != null) { callback(true); }
+                if (callback != null) { callback(response.ErrorCode == 0); }
+            };
+            request.SendRequest(long.Parse(om.GameId), long.Parse(om.User.Profile.UserId), om._apiKey, om.SessionId, om._tokenStr);
         }
     }
 }

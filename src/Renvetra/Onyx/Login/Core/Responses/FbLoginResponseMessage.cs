@@ -1,6 +1,5 @@
 using System;
 
-using Renvetra.Onyx.Core.Messages.IO;
 using Renvetra.Onyx.Core.Messages.Responses;
 
 namespace Renvetra.Onyx.Login.Core.Responses

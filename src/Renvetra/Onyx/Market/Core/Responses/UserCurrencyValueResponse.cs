@@ -1,4 +1,3 @@
-using Renvetra.Onyx.Core.Messages.IO;
 using Renvetra.Onyx.Core.Messages.Responses;
 
 namespace Renvetra.Onyx.Market.Core.Responses

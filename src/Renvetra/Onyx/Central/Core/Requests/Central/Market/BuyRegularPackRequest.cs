@@ -26,9 +26,7 @@ namespace Renvetra.Onyx.Central.Core.Requests.Central.Market
 
         public void SendRequest(long gameId, long userId, string sessionId, string token, string apiKey, string packId, int priceIndex)
         {
-            // The market endpoint is fixed here instead of coming from ServerApiUrl like the
-            // achievement requests.
-            string url = "https://platform.market-host.example/market/v1/api/shop/BuyRegularPack/";
+            string url = ServerApiUrl.Instance.ServerMarketUrl + ServerApiUrl.Instance.MarketBuyRegularPack;
             BuyRegularPackMessage message = new BuyRegularPackMessage();
             message.GameId = gameId;
             message.UserId = userId;

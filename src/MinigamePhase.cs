@@ -1,0 +1,8 @@
+/// <summary>
+/// Stage of a minigame session; answers count only in INGAME.
+/// </summary>
+public enum MinigamePhase
+{
+    INTRO,
+    INGAME
+}
