@@ -1200,9 +1200,10 @@ public class MiniGameController : MonoBehaviour
                     if (!isTriviaScanned)
                     {
                         ProgressData.MarkTriviaAsRead(triviaId);
-                        SubmitTriviaProgressToServer();
                     }
                     _progressAmount = ProgressData.CountTriviaProgress();
+                    if (!isTriviaScanned)
+                        SubmitTriviaProgressToServer();
 
                     // Each milestone has its own flag so its popup appears once. Counts are
                     // compared for equality, so one scan fires at most one milestone.

@@ -120,11 +120,12 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Calls name() or, when there is a value or no such method, name(value).</summary>
+		/// <summary>Calls name(value) when given a value and there is one, else name() when there is one, else name(null).</summary>
 		internal static object CallByName(MonoBehaviour target, string name, object value)
 		{
-			bool withValue = value != null || FindMethod(target.GetType(), name, 0) == null;
-			return Call(target, name, withValue ? new[] { value } : null);
+			int preferred = value != null ? 1 : 0;
+			int arity = FindMethod(target.GetType(), name, preferred) != null ? preferred : 1 - preferred;
+			return Call(target, name, arity == 1 ? new[] { value } : null);
 		}
 
 		internal static void SendMessage(GameObject go, string name, object value)

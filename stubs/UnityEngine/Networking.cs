@@ -38,7 +38,7 @@ namespace UnityEngine.Networking
 
 	/// <summary>
 	/// The exchange happens (blocking) inside SendWebRequest; result, error and responseCode show from the next frame.
-	/// No reply gives ConnectionError; a status of 400 or more gives ProtocolError with the body kept.
+	/// No reply, or no network (Host.Reachability), gives ConnectionError; a status of 400 or more gives ProtocolError with the body kept.
 	/// </summary>
 	public class UnityWebRequest : IDisposable
 	{
@@ -80,6 +80,10 @@ namespace UnityEngine.Networking
 			}
 			try
 			{
+				if (Application.internetReachability == NetworkReachability.NotReachable)
+				{
+					throw new HttpRequestException("the network is not reachable");
+				}
 				Exchange();
 			}
 			catch (Exception e) when (e is HttpRequestException || e is OperationCanceledException || e is InvalidOperationException || e is UriFormatException || e is IOException)

@@ -1,0 +1,152 @@
+using System.Collections.Generic;
+using System.IO;
+using EngineHost;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Z.Tools.ZTween;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Job 24: ZTween, driven by the engine stand-in's frames.</summary>
+public class ZTweenTests
+{
+    [Fact]
+    public void EachKindOfTweenReachesItsTargetWithItsEase()
+    {
+        var go = new GameObject("Tweened");
+        var audio = go.AddComponent<AudioSource>();
+        var image = go.AddComponent<Image>();
+        var sprite = go.AddComponent<SpriteRenderer>();
+        float value = 0f;
+        ZTweenManager.MovePositionTo(go.transform, new Vector3(1, 2, 3), 1f);
+        ZTweenManager.RotateLocalEulerAnglesTo(go.transform, new Vector3(0, 90, 0), 1f);
+        ZTweenManager.ScaleLocalScaleTo(go.transform, Vector3.one * 2f, 1f);
+        ZTweenManager.AudioVolume(audio, 1f, 0.25f, 1f);
+        ZTweenManager.UIAlphaCrossFadeTo(image, 0f, 1f);
+        ZTweenManager.SpriteRendererColorCrossFadeTo(sprite, new Color(1f, 0f, 0f, 1f), 1f);
+        ZTweenManager.ValueFromTo(0f, 10f, 1f).SetEaseType(ZTweenEaseType.EASE_IN_QUAD).SetOnUpdateFloat(v => value = v);
+
+        Host.Run(0.5f);
+        Assert.InRange(value, 2.2f, 2.8f);
+
+        Host.Run(0.6f);
+        Assert.Equal(10f, value, 3);
+        Assert.Equal(2f, go.transform.position.y, 3);
+        Assert.Equal(90f, go.transform.localEulerAngles.y, 1);
+        Assert.Equal(2f, go.transform.localScale.x, 3);
+        Assert.Equal(0.25f, audio.volume, 3);
+        Assert.Equal(0f, image.color.a, 3);
+        Assert.Equal(0f, sprite.color.g, 3);
+        Object.Destroy(go);
+    }
+
+    [Fact]
+    public void PingPongLoopsGoThereAndBackBeforeFinishing()
+    {
+        float value = 0f;
+        bool finished = false;
+        var loopsStarted = new List<uint>();
+        ZTweenManager.ValueFromTo(0f, 1f, 1f).SetPingPong(true).SetLoopCount(2)
+            .SetOnUpdateFloat(v => value = v).OnStartLoop(loopsStarted.Add).SetOnFinish(() => finished = true);
+
+        Host.Run(1.5f);
+        Assert.InRange(value, 0.4f, 0.6f);
+
+        Host.Run(1f);
+        Assert.Equal(new uint[] { 1 }, loopsStarted);
+        Assert.False(finished);
+
+        Host.Run(1.6f);
+        Assert.True(finished);
+        Assert.Equal(0f, value, 3);
+    }
+
+    [Fact]
+    public void PauseResumeAndDisposeAllActOnRunningTweens()
+    {
+        float value = 0f;
+        ZTween tween = ZTweenManager.ValueFromTo(0f, 1f, 2f).SetOnUpdateFloat(v => value = v);
+        Host.Run(0.5f);
+        float atPause = value;
+        Assert.True(atPause > 0f);
+
+        ZTweenManager.PauseAll();
+        Host.Run(0.5f);
+        Assert.Equal(atPause, value);
+
+        ZTweenManager.ResumeAll();
+        Host.Run(0.5f);
+        Assert.True(value > atPause);
+
+        ZTweenManager.DisposeAll();
+        float atDispose = value;
+        Host.Run(0.5f);
+        Assert.Equal(atDispose, value);
+        Assert.False(tween.isZTweenActive);
+    }
+
+    [Fact]
+    public void AFullPoolAnswersNull()
+    {
+        ZTweenManager.DisposeAll();
+        int handedOut = 0;
+        while (handedOut < 1000 && ZTweenManager.ValueFromTo(0f, 1f, 10f) != null)
+        {
+            handedOut++;
+        }
+        ZTweenManager.DisposeAll();
+
+        Assert.Equal(100, handedOut);
+    }
+}
+
+/// <summary>Job 25: trivia progress bits and StaticVars kept in PlayerPrefs.</summary>
+public class ProgressDataTests
+{
+    public ProgressDataTests()
+    {
+        Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "progress-tests-" + System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Host.PersistentDataPath);
+    }
+
+    [Fact]
+    public void TriviaBitsAreMarkedReadAndCountedWithoutBitZero()
+    {
+        StaticVars.TriviaScannedStatus = 0;
+        ProgressData.MarkTriviaAsRead(0);
+        ProgressData.MarkTriviaAsRead(3);
+        ProgressData.MarkTriviaAsRead(30);
+
+        Assert.True(ProgressData.ReadTriviaScanStatus(3));
+        Assert.False(ProgressData.ReadTriviaScanStatus(4));
+        Assert.Equal(2, ProgressData.CountTriviaProgress());
+        Assert.Equal(2, StaticVars.TriviasScannedAmount);
+    }
+
+    [Fact]
+    public void StaticVarsAreSavedAndReloadedAndAbsentKeysKeepTheirValues()
+    {
+        StaticVars.OptionMusicVolume = 40;
+        StaticVars.HighScores[2] = 83;
+        StaticVars.CardUnlockStatus[1] = true;
+        StaticVars.Trivia10Scanned = true;
+        StaticVars.SaveToPlayerPrefs();
+
+        StaticVars.OptionMusicVolume = 100;
+        StaticVars.HighScores[2] = 0;
+        StaticVars.CardUnlockStatus[1] = false;
+        StaticVars.Trivia10Scanned = false;
+        StaticVars.ReloadFromPlayerPrefs();
+
+        Assert.Equal(40, StaticVars.OptionMusicVolume);
+        Assert.Equal(83, StaticVars.HighScores[2]);
+        Assert.True(StaticVars.CardUnlockStatus[1]);
+        Assert.True(StaticVars.Trivia10Scanned);
+
+        PlayerPrefs.DeleteAll();
+        StaticVars.OptionSoundVolume = 55;
+        StaticVars.ReloadFromPlayerPrefs();
+        Assert.Equal(55, StaticVars.OptionSoundVolume);
+    }
+}
