@@ -281,8 +281,10 @@ public class GameScene
         int n = id + 1;
         Button packButton = Btn("Pack" + n + "Button", cards);
         Label("Pack" + n + "Label", packButton.gameObject, title);
-        packButton.gameObject.AddComponent<GameObjectProperty>().CardPackageID = id;
+        GameObjectProperty property = packButton.gameObject.AddComponent<GameObjectProperty>();
+        property.CardPackageID = id;
         CardUnlocker unlocker = packButton.gameObject.AddComponent<CardUnlocker>();
+        unlocker.TargetItem = property;
         packButton.onClick.AddListener(unlocker.CheckAvail);
         unlocker.serviceManager = Auth;
         unlocker.CardSelectScreen = cards;
