@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Loader;
 using System.Text;
 using EngineHost;
 using Facebook.Unity;
@@ -78,13 +79,21 @@ public partial class ExampleSession : IDisposable
         return this;
     }
 
-    /// <summary>The game's static state as the first run in this process found it (arrays copied).</summary>
+    /// <summary>
+    /// The game's static state as a new process has it (arrays copied), read from a copy of the game loaded apart,
+    /// so that code run before in this process (a test of its own) leaves nothing behind.
+    /// </summary>
     private static void ResetStatics()
     {
         const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-        _initialStatics = _initialStatics ?? new[] { typeof(StaticVars), typeof(Z.Tools.ZTween.ZTweenManager) }
-            .SelectMany(t => t.GetFields(statics)).Where(f => !f.IsLiteral && !f.IsInitOnly)
-            .ToDictionary(f => f, f => f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null));
+        if (_initialStatics == null)
+        {
+            Assembly copy = new AssemblyLoadContext("fresh statics", true).LoadFromAssemblyPath(typeof(StaticVars).Assembly.Location);
+            object Fresh(FieldInfo f) => copy.GetType(f.DeclaringType.FullName).GetField(f.Name, statics).GetValue(null);
+            _initialStatics = new[] { typeof(StaticVars), typeof(Z.Tools.ZTween.ZTweenManager) }
+                .SelectMany(t => t.GetFields(statics)).Where(f => !f.IsLiteral && !f.IsInitOnly)
+                .ToDictionary(f => f, f => f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, Convert.ToInt64(Fresh(f))) : Fresh(f));
+        }
         foreach (KeyValuePair<FieldInfo, object> field in _initialStatics)
         {
             field.Key.SetValue(null, field.Value is Array a ? a.Clone() : field.Value);
@@ -95,6 +104,7 @@ public partial class ExampleSession : IDisposable
     public void Dispose()
     {
         Host.Reset();
+        ResetStatics(); // what runs after it (a ZTween of its own) finds no tween manager of this run
         if (_ownsServer)
         {
             Server.Dispose();
@@ -207,6 +217,8 @@ public partial class ExampleSession : IDisposable
 
     private void Click(string name)
     {
+        // A tap lands in a frame after its window opened, so the window's Start calls have run.
+        Host.RunPendingStarts();
         Button button = Widget<Button>(name);
         if (button.interactable)
         {

@@ -47,6 +47,9 @@ namespace EngineHost
 			Engine.Step(FrameTime);
 		}
 
+		/// <summary>The Start calls still due, without time passing: input comes within a frame, after them.</summary>
+		public static void RunPendingStarts() => Engine.RunPendingStarts();
+
 		/// <summary>As many frames as fit in the seconds (Time.timeScale does not change the count).</summary>
 		public static void Run(float seconds)
 		{

@@ -36,17 +36,7 @@ namespace UnityEngine
 		{
 			Time.BeginFrame(frameTime);
 			Input.BeginFrame();
-			foreach (MonoBehaviour mb in _behaviours.ToArray())
-			{
-				if (mb._awoken && !mb._started && Live(mb))
-				{
-					mb._started = true;
-					if (Call(mb, "Start", null) is IEnumerator routine)
-					{
-						StartCoroutine(mb, routine, null);
-					}
-				}
-			}
+			RunPendingStarts();
 			SendToStarted("Update");
 			_coroutines.FindAll(Ready).ForEach(Advance);
 			Array.ForEach(_invokes.ToArray(), Fire);
@@ -58,6 +48,22 @@ namespace UnityEngine
 			_destroyQueue.RemoveAll(due.Contains);
 			due.ForEach(entry => DestroyNow(entry.Key));
 			Input.EndFrame();
+		}
+
+		/// <summary>Start on each awake, live behaviour not started yet: the first thing a frame does.</summary>
+		internal static void RunPendingStarts()
+		{
+			foreach (MonoBehaviour mb in _behaviours.ToArray())
+			{
+				if (mb._awoken && !mb._started && Live(mb))
+				{
+					mb._started = true;
+					if (Call(mb, "Start", null) is IEnumerator routine)
+					{
+						StartCoroutine(mb, routine, null);
+					}
+				}
+			}
 		}
 
 		/// <summary>Destroys every object at once and forgets every routine, timer and pending destroy.</summary>
