@@ -15,11 +15,7 @@ public class CameraInitiator : MonoBehaviour {
     /// </summary>
     public void SetUseFrontCamera(bool useFront) {
         // The camera is initialised for one direction, so a running one is shut down first.
-        if (isInitialized) {
-            CameraDevice.Instance.Stop();
-            CameraDevice.Instance.Deinit();
-            isInitialized = false;
-        }
+        StopCamera();
 
         CameraDevice.CameraDirection direction = useFront ? CameraDevice.CameraDirection.CAMERA_FRONT : CameraDevice.CameraDirection.CAMERA_BACK;
         StaticVars.cameraDirection = useFront ? "front" : "back";
@@ -35,6 +31,10 @@ public class CameraInitiator : MonoBehaviour {
     }
 
     void OnDisable() {
+        StopCamera();
+    }
+
+    void StopCamera() {
         if (isInitialized) {
             CameraDevice.Instance.Stop();
             CameraDevice.Instance.Deinit();

@@ -31,13 +31,6 @@ namespace Unity.Notifications.Android
 
 	public struct AndroidNotification
 	{
-		public AndroidNotification(string title, string text, DateTime fireTime)
-		{
-			Title = title;
-			Text = text;
-			FireTime = fireTime;
-		}
-
 		public string Title { get; set; }
 		public string Text { get; set; }
 		public DateTime FireTime { get; set; }
