@@ -90,7 +90,7 @@ public partial class ExampleSession : IDisposable
         {
             Assembly copy = new AssemblyLoadContext("fresh statics", true).LoadFromAssemblyPath(typeof(StaticVars).Assembly.Location);
             object Fresh(FieldInfo f) => copy.GetType(f.DeclaringType.FullName).GetField(f.Name, statics).GetValue(null);
-            _initialStatics = new[] { typeof(StaticVars), typeof(Z.Tools.ZTween.ZTweenManager) }
+            _initialStatics = new[] { typeof(StaticVars), typeof(EscapeButtonController), typeof(Z.Tools.ZTween.ZTweenManager) }
                 .SelectMany(t => t.GetFields(statics)).Where(f => !f.IsLiteral && !f.IsInitOnly)
                 .ToDictionary(f => f, f => f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, Convert.ToInt64(Fresh(f))) : Fresh(f));
         }

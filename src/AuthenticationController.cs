@@ -25,9 +25,9 @@ public class AuthenticationController : MonoBehaviour
     public Action<ServerResponseMessage> onyxResponses;
 
     /// <summary>
-    /// Callers add a handler and invoke it. The handlers run at once on the history loaded at login
-    /// (and reloaded after each successful claim); the first one, added in Awake, applies it to
-    /// StaticVars.
+    /// Callers add a handler, then call ReloadVoucherHistory to run it on the server's current
+    /// history, or invoke it to run it at once on the history held (reloaded at login and after
+    /// each successful claim); the first one, added in Awake, applies it to StaticVars.
     /// </summary>
     public Action GetVoucherHistory;
 
@@ -63,6 +63,14 @@ public class AuthenticationController : MonoBehaviour
                 }
             });
         }
+    }
+
+    /// <summary>
+    /// Loads the player's voucher history from the server, then runs the GetVoucherHistory handlers.
+    /// </summary>
+    public void ReloadVoucherHistory()
+    {
+        LoadVoucherHistory(() => GetVoucherHistory());
     }
 
     public void ToggleLoginPopup()
@@ -131,7 +139,7 @@ public class AuthenticationController : MonoBehaviour
 
             // The handlers run once the history is stored, so cards waiting on a redemption are
             // released with the player's unlocks applied.
-            LoadVoucherHistory(() => GetVoucherHistory());
+            ReloadVoucherHistory();
         }
         else
         {

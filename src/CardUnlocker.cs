@@ -130,11 +130,11 @@ public class CardUnlocker : MonoBehaviour {
 
                     Debug.Log("Checking if user has unlocked the voucher before");
 
-                    // Subscribed before the call so a response raised synchronously is not missed;
+                    // Subscribed before the history is requested so its response is not missed;
                     // OnGetHistoryDone unsubscribes itself.
                     serviceManager.GetVoucherHistory += OnGetHistoryDone;
 
-                    serviceManager.GetVoucherHistory();
+                    serviceManager.ReloadVoucherHistory();
 
                 } else {
                     
@@ -249,8 +249,9 @@ public class CardUnlocker : MonoBehaviour {
             
             ResultPopup[1].SetActive(true);
 
-            // Added every submit and removed in OnClaimDone; a response that never arrives leaves
-            // the handler attached until the next one.
+            // Removed first so a submit after a timed-out one does not attach the handler twice;
+            // OnClaimDone removes it again.
+            serviceManager.onyxResponses -= this.OnClaimDone;
             serviceManager.onyxResponses += this.OnClaimDone;
             serviceManager.ClaimVoucher(voucherCode);
 

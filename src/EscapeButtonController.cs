@@ -16,6 +16,9 @@ public class EscapeButtonController : MonoBehaviour {
 
     public bool isDebug = false;
 
+    // The frame whose Escape press a controller has handled; the others skip that press.
+    private static int _escapeHandledFrame = -1;
+
     void OnEnable () {
 		if (!isDebug) {
             // The most recently enabled controller becomes the active level; Escape acts only on
@@ -69,10 +72,11 @@ public class EscapeButtonController : MonoBehaviour {
 
                     MyAnalytics.ReportButton("deviceEscape");
 
-                    // Only the controller whose level is displayed responds, so one Escape press
-                    // closes one layer.
-                    if (ObjectLevel == StaticVars.DisplayedObjectLevel)
+                    // Only the controller whose level is displayed responds, and only once a frame,
+                    // so one Escape press closes one layer whatever order the controllers update in.
+                    if (ObjectLevel == StaticVars.DisplayedObjectLevel && _escapeHandledFrame != Time.frameCount)
                     {
+                        _escapeHandledFrame = Time.frameCount;
                         referenceButton.onClick.Invoke();
 
                         if (ObjectLevel == ObjectLevel.ModeSelection)

@@ -16,11 +16,11 @@ public class EveryplayIntegration : MonoBehaviour
 	public string fileName = "game_capturing-";
 
 	/// <summary>
-	/// Field initialisers read Screen before Start; Start recomputes the height from the aspect
-	/// ratio.
+	/// Set in Start, since Screen cannot be read while the component is constructed; the height
+	/// follows the screen's aspect ratio.
 	/// </summary>
-	private int thumbnailWidth = Screen.width;
-    private int thumbnailHeight = Screen.height;
+	private int thumbnailWidth;
+    private int thumbnailHeight;
 
 
 	private string _dcimPath;
@@ -28,6 +28,7 @@ public class EveryplayIntegration : MonoBehaviour
 	
     void Start()
     {
+        thumbnailWidth = Screen.width;
         float aspect = (float)Screen.height / (float)Screen.width;
         // E.g. 1080 by 1920 gives aspect 1.778 and height 1920, keeping the thumbnail at screen
         // proportions.
@@ -63,7 +64,7 @@ public class EveryplayIntegration : MonoBehaviour
         string tempBaseDir = new DirectoryInfo(Application.temporaryCachePath).FullName;
         _sessionPath = tempBaseDir + "/sessions";
         
-		// Null when no public directory works, and Path.Combine in CopyVideoToDcim then throws.
+		// Null when no public directory works; CopyVideoToDcim then copies nothing.
 		_dcimPath = ValidExternalStoragePath(AlbumName);
     }
 
@@ -82,6 +83,11 @@ public class EveryplayIntegration : MonoBehaviour
     public void CopyVideoToDcim() {
 		
         MyAnalytics.ReportRecordingUsage(2);
+
+        if (_dcimPath == null)
+        {
+            return;
+        }
 
         if (!Directory.Exists(_dcimPath))
         {
@@ -129,6 +135,7 @@ public class EveryplayIntegration : MonoBehaviour
             for (int i = 0; i < dirTypes.Length; i++) {
                 AndroidJavaObject directory = env.CallStatic<AndroidJavaObject>("getExternalStoragePublicDirectory", env.GetStatic<string>(dirTypes[i]));
                 string path = directory.Call<string>("getAbsolutePath");
+                directory.Dispose();
 
                 if (string.IsNullOrEmpty(path)) {
                     continue;

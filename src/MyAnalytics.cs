@@ -135,9 +135,7 @@ public class MyAnalytics : MonoBehaviour {
         {
 
             GameAnalytics.NewDesignEvent("minigames:completed", 1f);
-            // Completed and played runs both send the same per-minigame ":played" event; only the
-            // parent event differs.
-            GameAnalytics.NewDesignEvent("minigames:minigame" + _minigameName[gameId] + ":played", 1f);
+            GameAnalytics.NewDesignEvent("minigames:minigame" + _minigameName[gameId] + ":completed", 1f);
 
         }
         else

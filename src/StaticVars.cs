@@ -179,6 +179,7 @@ public class StaticVars : MonoBehaviour {
         // any other text reads as false.
         PlayerPrefs.SetString("Unlock1", "" + CardUnlockStatus[0]);
         PlayerPrefs.SetString("Unlock2", "" + CardUnlockStatus[1]);
+        PlayerPrefs.SetString("Unlock3", "" + CardUnlockStatus[2]);
 
         PlayerPrefs.SetInt("MusicVolume", OptionMusicVolume);
         PlayerPrefs.SetInt("SoundVolume", OptionSoundVolume);
@@ -222,6 +223,12 @@ public class StaticVars : MonoBehaviour {
         if (PlayerPrefs.HasKey("Unlock2"))
         {
             CardUnlockStatus[1] = string.Equals(PlayerPrefs.GetString("Unlock2"), "True");
+
+        }
+
+        if (PlayerPrefs.HasKey("Unlock3"))
+        {
+            CardUnlockStatus[2] = string.Equals(PlayerPrefs.GetString("Unlock3"), "True");
 
         }
 

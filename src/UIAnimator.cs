@@ -66,13 +66,16 @@ public class UIAnimator : MonoBehaviour
         .SetOnUpdateFloat(delegate (float value)
         {
             // Indexes textChilds with the image index, so it needs at least as many Text children
-            // as Image children and a non-null textChilds array.
+            // as Image children and a non-null textChilds array. Each keeps its own colour; only
+            // the alpha fades.
             for (int i = 0; i < imagesChilds.Length; i++)
             {
                 Color imageColor = imagesChilds[i].color;
                 imageColor.a = value;
+                Color textColor = textChilds[i].color;
+                textColor.a = value;
                 if(textChilds[i].gameObject.activeSelf)
-                    textChilds[i].color = imageColor;
+                    textChilds[i].color = textColor;
                 if (imagesChilds[i].gameObject.activeSelf)
                     imagesChilds[i].color = imageColor;
             }

@@ -1,5 +1,9 @@
 using System.Text.RegularExpressions;
 using EngineHost;
+using Renvetra.Onyx.Central.Core.Requests.Central.Voucher;
+using Renvetra.Onyx.Unity;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>What the home screen tests read from `show`.</summary>
@@ -137,9 +141,26 @@ public class HomeJobTests
     }
 }
 
-/// <summary>Jobs 1, 3, 5 and 6: the rules under them (muting, Escape's level, the version results, no login offline).</summary>
+/// <summary>Jobs 1, 2, 3, 5 and 6: the rules under them (muting, a fading panel's colours, Escape's level, the version results, no login offline).</summary>
 public class HomeRuleTests
 {
+    [Fact]
+    public void AFadingInAndOutPanelFadesItsTextWithoutTakingTheImagesColour()
+    {
+        var panel = new GameObject("FadingPanel");
+        new GameObject("Glow").transform.SetParent(panel.transform, false);
+        panel.transform.GetChild(0).gameObject.AddComponent<Image>().color = Color.white;
+        Text caption = new GameObject("Caption").AddComponent<Text>();
+        caption.transform.SetParent(panel.transform, false);
+        caption.color = new Color(1f, 0f, 0f, 1f);
+        panel.AddComponent<UIAnimator>().type = UIType.EndlessFadeInOut;
+
+        Host.Run(0.5f);
+        Assert.InRange(caption.color.a, 0.01f, 0.99f);
+        Assert.Equal((1f, 0f, 0f), (caption.color.r, caption.color.g, caption.color.b));
+        Object.Destroy(panel);
+    }
+
     [Fact]
     public void MutingKeepsTheStoredLevelAndUnmutingRestoresIt()
     {
@@ -241,6 +262,29 @@ public class HomeCardPackTests
         Assert.True(HomeScreen.Shows(screen, "CodeWindow1"));
         Assert.Contains("CodeInput1 [input \"\"]", screen);
         Assert.False(HomeScreen.Shows(screen, "GameSelect1"));
+    }
+
+    [Fact]
+    public void ALockedPackAsksTheServerSoACodeClaimedElsewhereSinceLoginOpensItsGames()
+    {
+        using var p = HomeScreen.Entered("login fb-citra");
+        p.Server.AddVoucher("HOME-TEST-ELSEWHERE", 0, 1);
+        OnyxManager onyx = p.Session.Scene.Onyx;
+        new ClaimVoucherRequest().SendRequest(long.Parse(onyx.GameId), long.Parse(onyx.User.Profile.UserId), onyx._apiKey,
+            onyx.SessionId, onyx._tokenStr, "HOME-TEST-ELSEWHERE");
+        string screen = p.Type("wait 0.1", "click CardSelectionButton", "wait 1", "click Pack1Button", "wait 1", "show");
+        Assert.True(HomeScreen.Shows(screen, "PlayWudhu"));
+        Assert.False(HomeScreen.Shows(screen, "CodeWindow1"));
+    }
+
+    [Fact]
+    public void TheThirdPacksUnlockIsKeptAcrossARestart()
+    {
+        using var p = HomeScreen.Entered("login fb-budi");
+        p.Server.AddVoucher("HOME-TEST-TRIVIA", 2, 1);
+        p.Type("click CardSelectionButton", "wait 1", "click Pack3Button", "wait 1", "type CodeInput3 HOME-TEST-TRIVIA", "click SubmitCode3", "wait 1");
+        p.Restart();
+        Assert.Contains("packs unlocked no,no,yes", p.Type("offline", "wait 4", "show"));
     }
 
     [Fact]

@@ -4,6 +4,8 @@ using System.Linq;
 using EngineHost;
 using GameAnalyticsSDK;
 using Unity.Notifications.Android;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Job 12: screen recording, its after-record screen and the copy into the album.</summary>
@@ -62,6 +64,29 @@ public class ServiceEscapeTests
         Assert.DoesNotContain("CardSelectionScreen", main);
         Assert.Contains("Escape level MainWindow", main);
         Assert.Contains("ExitConfirmationBox", p.Type("key Escape", "wait 1", "show"));
+    }
+
+    [Fact]
+    public void OnePressClosesOneLayerWhenTheUpperLayerUpdatesFirst()
+    {
+        using var p = new Player();
+        GameObject Layer(ObjectLevel level, ObjectLevel previous)
+        {
+            var layer = new GameObject(level + "Layer");
+            Button close = new GameObject("Close").AddComponent<Button>();
+            close.onClick.AddListener(() => layer.SetActive(false));
+            var esc = layer.AddComponent<EscapeButtonController>();
+            (esc.ObjectLevel, esc.PreviousObjectLevel, esc.UseButton, esc.referenceButton) = (level, previous, true, close);
+            close.onClick.AddListener(esc.SetObjectLevel);
+            return layer;
+        }
+        GameObject upper = Layer(ObjectLevel.SubWindow, ObjectLevel.None), lower = Layer(ObjectLevel.None, ObjectLevel.MainWindow);
+        StaticVars.DisplayedObjectLevel = ObjectLevel.SubWindow;
+
+        p.Type("key Escape");
+        Assert.False(upper.activeSelf);
+        Assert.True(lower.activeSelf);
+        Assert.Equal(ObjectLevel.None, StaticVars.DisplayedObjectLevel);
     }
 }
 
