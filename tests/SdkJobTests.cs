@@ -45,6 +45,7 @@ public class SdkJobTests
         Assert.Contains("panels shown: LB Panel(Clone)", p.Type("onyx leaderboard-panel show"));
         Assert.Contains("panels shown: none", p.Type("onyx leaderboard-panel hide"));
         Assert.Contains("panels shown: LB Panel(Clone)", p.Type("onyx leaderboard-panel 1"));
+        Assert.Contains("panels shown: none", p.Type("onyx leaderboard-panel 2", "onyx leaderboard-panel hide"));
         Assert.Contains("ok [{\"Id\":\"1\",\"Name\":\"Wudhu Score\"", p.Type("onyx leaderboards"));
         Assert.Contains("ErrorCode 0 (ok) {\"Id\":\"1\",\"Name\":\"Wudhu Score\"", p.Type("onyx leaderboard 1"));
         Assert.Contains("ErrorCode 0 (ok) {\"HighScore\":300,\"Rank\":1,\"PeriodId\":\"1-1\"", p.Type("onyx leaderboard-score 1 300"));
@@ -59,6 +60,7 @@ public class SdkJobTests
         using var p = SignedIn();
         Assert.Contains("panels shown: Market UI(Clone)", p.Type("onyx market-panel show"));
         Assert.Contains("panels shown: none", p.Type("onyx market-panel hide"));
+        Assert.Contains("panels shown: none", p.Type("onyx market-panel show", "onyx market-panel show", "onyx market-panel hide"));
         Assert.Contains("ErrorCode 0 (ok) {\"ErrorCode\":0}", p.Type("onyx currency-register"));
         Assert.Contains("ErrorCode 0 (ok) {\"CurrencyId\":\"coin\",\"NewCurrencyValue\":0", p.Type("onyx currency coin"));
         Assert.Contains("ErrorCode 7001 {\"CurrencyId\":\"coin\",\"NewCurrencyValue\":0", p.Type("onyx spend coin 10"));
@@ -74,11 +76,11 @@ public class SdkJobTests
         Assert.Contains("app_open", FirebaseAnalytics.Events);
         p.Type("login fb-aisyah", "wait 4", "onyx achievement-panel show", "onyx leaderboard-panel 2");
         Assert.Contains("design:Onyx:Auth:Login", GameAnalytics.Events);
-        Assert.Contains("login", FirebaseAnalytics.Events);
+        Assert.Contains("login(method=facebook)", FirebaseAnalytics.Events);
         Assert.Contains("design:Onyx:Achievement:View", GameAnalytics.Events);
         Assert.Contains("view_achievement", FirebaseAnalytics.Events);
         Assert.Contains("design:Onyx:Leaderboard:View:Trivia Scanned", GameAnalytics.Events);
-        Assert.Contains("unlock_leaderboard(leaderboard_id=2,leaderboard_name=Trivia Scanned)", FirebaseAnalytics.Events);
+        Assert.Contains("view_leaderboard(leaderboard_id=2,leaderboard_name=Trivia Scanned)", FirebaseAnalytics.Events);
     }
 
     [Fact]

@@ -25,9 +25,11 @@ namespace Renvetra.Onyx.Unity
                 _achievePanelPrefab = Resources.Load<GameObject>("Achievement/Achievement Panel UI");
             }
 
-            // Each call creates a new panel and overwrites the reference, so only the latest one
-            // is destroyed by HideAchievementUI.
-            _achievePanelInstance = GameObject.Instantiate(_achievePanelPrefab);
+            // A panel still shown is kept, so HideAchievementUI always reaches the only one.
+            if (_achievePanelInstance == null)
+            {
+                _achievePanelInstance = GameObject.Instantiate(_achievePanelPrefab);
+            }
             OnyxManager.Instance.Analytics.SendAchievementView();
         }
 

@@ -45,12 +45,9 @@ namespace Renvetra.Onyx.Unity
             LogEventFirebase ("app_open");
         }
 
-        /// <summary>
-        /// method is accepted but not included in either event.
-        /// </summary>
         internal void SendLogin(string method) {
             LogEventGA ("Onyx:Auth:Login");
-            LogEventFirebase ("login");
+            LogEventFirebase ("login", "method", method);
         }
 
         internal void SendRegister(string method) {
@@ -63,20 +60,15 @@ namespace Renvetra.Onyx.Unity
             LogEventFirebase ("logout");
         }
 
-        /// <summary>
-        /// Earn is also reported under the spend event name.
-        /// </summary>
         internal void SendCurrencyEarn(string name, long value) {
             LogEventGA (string.Format("Onyx:Monetize:Currency:{0}:Earn", name));
-            // The value is placed in the event name, so every distinct amount yields a separate
-            // event name.
-            LogEventGA (string.Format("Onyx:Monetize:Currency:{0}:Earn:Value", value));
-            LogEventFirebase ("spend_virtual_currency", new string[] { "virtual_currency_name", "virtual_currency_value" }, new object[] { name, value });
+            LogEventGA (string.Format("Onyx:Monetize:Currency:{0}:Earn:Value", name), value);
+            LogEventFirebase ("earn_virtual_currency", new string[] { "virtual_currency_name", "virtual_currency_value" }, new object[] { name, value });
         }
 
         internal void SendCurrencySpend(string name, long value, string item) {
             LogEventGA (string.Format("Onyx:Monetize:Currency:{0}:Spend", name));
-            LogEventGA (string.Format("Onyx:Monetize:Currency:{0}:Spend:Value", value));
+            LogEventGA (string.Format("Onyx:Monetize:Currency:{0}:Spend:Value", name), value);
             LogEventGA (string.Format("Onyx:Monetize:Currency:{0}:Spend:Item:{1}", name, item));
             LogEventFirebase ("spend_virtual_currency", new string[] { "virtual_currency_name", "item_name", "virtual_currency_value" }, new object[] { name, item, value });
         }
@@ -122,12 +114,9 @@ namespace Renvetra.Onyx.Unity
             LogEventFirebase ("unlock_quest", new string[] { "quest_id", "quest_name" }, new object[] { questId, questName });
         }
 
-        /// <summary>
-        /// Leaderboard views go out under the unlock_leaderboard name.
-        /// </summary>
         internal void SendLeaderboardView(string leaderboardId, string leaderboardName) {
             LogEventGA (string.Format("Onyx:Leaderboard:View:{0}", leaderboardName));
-            LogEventFirebase ("unlock_leaderboard", new string[] { "leaderboard_id", "leaderboard_name" }, new object[] { leaderboardId, leaderboardName });
+            LogEventFirebase ("view_leaderboard", new string[] { "leaderboard_id", "leaderboard_name" }, new object[] { leaderboardId, leaderboardName });
         }
 
         /// <summary>

@@ -26,9 +26,11 @@ namespace Renvetra.Onyx.Unity
             {
                 _leaderboardPanelPrefab = Resources.Load<GameObject>("Leaderboard/LB Panel");
             }
-            // Each call instantiates a new panel and overwrites the reference, so an earlier panel
-            // that was never hidden can no longer be destroyed through this manager.
-            _leaderboardPanelInstance = GameObject.Instantiate(_leaderboardPanelPrefab);
+            // A panel still shown is kept, so HideAchievementUI always reaches the only one.
+            if (_leaderboardPanelInstance == null)
+            {
+                _leaderboardPanelInstance = GameObject.Instantiate(_leaderboardPanelPrefab);
+            }
         }
 
         /// <summary>

@@ -27,9 +27,11 @@ namespace Renvetra.Onyx.Unity
             {
                 _marketPanelPrefab = Resources.Load<GameObject>("Market/Market UI");
             }
-            // Each show creates another panel and replaces the stored reference, the same as the
-            // leaderboard panel.
-            _marketPanelInstance = GameObject.Instantiate(_marketPanelPrefab);
+            // A panel still shown is kept, so HideMarketUI always reaches the only one.
+            if (_marketPanelInstance == null)
+            {
+                _marketPanelInstance = GameObject.Instantiate(_marketPanelPrefab);
+            }
         }
 
         public void HideMarketUI()
