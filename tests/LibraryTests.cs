@@ -63,8 +63,13 @@ public class ZTweenTests
     }
 
     [Fact]
-    public void PauseResumeAndDisposeAllActOnRunningTweens()
+    public void PauseResumeAndDisposeAllActOnRunningTweensAndAreSafeBeforeTheFirst()
     {
+        new Player().Dispose(); // leaves the game's statics as a new process has them: no tween made yet
+        ZTweenManager.PauseAll();
+        ZTweenManager.ResumeAll();
+        ZTweenManager.DisposeAll();
+
         float value = 0f;
         ZTween tween = ZTweenManager.ValueFromTo(0f, 1f, 2f).SetOnUpdateFloat(v => value = v);
         Host.Run(0.5f);
@@ -87,17 +92,84 @@ public class ZTweenTests
     }
 
     [Fact]
-    public void AFullPoolAnswersNull()
+    public void AFullPoolAnswersNullAndItsSlotsComeBackFresh()
     {
         ZTweenManager.DisposeAll();
         int handedOut = 0;
-        while (handedOut < 1000 && ZTweenManager.ValueFromTo(0f, 1f, 10f) != null)
+        while (handedOut < 1000 && ZTweenManager.ValueFromTo(0f, 1f, 10f)?.SetOrientToPath(true) != null)
         {
             handedOut++;
         }
         ZTweenManager.DisposeAll();
 
         Assert.Equal(100, handedOut);
+
+        // Each slot now last held a running float tween that oriented to its path.
+        Transform turned = new GameObject("Turned").transform, moved = new GameObject("Moved").transform;
+        float value = 0f;
+        ZTweenManager.RotateEulerAngles(turned, new Vector3(0, 350, 0), new Vector3(0, 10, 0), 1f).SetEaseType(ZTweenEaseType.EASE_IN_OUT_SINE);
+        ZTweenManager.MovePositionInPaths(moved, new[] { Vector3.zero, Vector3.right, 2f * Vector3.right }, 1f);
+        ZTween waiting = ZTweenManager.ValueFromTo(0f, 1f, 1f, false).SetOnUpdateFloat(v => value = v);
+        Host.Run(0.5f);
+        Assert.True(turned.forward.z > 0.99f); // 360, the short way, not 180
+        Assert.True(moved.forward.z > 0.99f);
+        Assert.Equal(0f, value);
+
+        waiting.Play();
+        Host.Run(1.1f);
+        Assert.Equal(1f, value, 3);
+        Object.Destroy(turned.gameObject);
+        Object.Destroy(moved.gameObject);
+    }
+
+    [Fact]
+    public void RotationsTurnTheShortWayAndQuaternionsBecomeTheirAngles()
+    {
+        Transform turned = new GameObject("Turned").transform, other = new GameObject("Other").transform;
+        ZTweenManager.RotateEulerAngles(turned, new Vector3(0, 350, 0), new Vector3(0, 10, 0), 1f);
+        ZTweenManager.RotateQuaternionTo(other, Quaternion.Euler(0, 45, 30), 1f);
+        Host.Run(0.5f);
+        Assert.True(turned.forward.z > 0.99f);
+
+        Host.Run(0.6f);
+        Assert.Equal(0f, other.eulerAngles.x, 1);
+        Assert.Equal(45f, other.eulerAngles.y, 1);
+        Assert.Equal(30f, other.eulerAngles.z, 1);
+        Object.Destroy(turned.gameObject);
+        Object.Destroy(other.gameObject);
+    }
+
+    [Fact]
+    public void ColourCrossFadesTweenBlueToo()
+    {
+        var go = new GameObject("Faded");
+        var sprite = go.AddComponent<SpriteRenderer>();
+        var image = go.AddComponent<Image>();
+        ZTweenManager.SpriteRendererColorCrossFade(sprite, Color.black, Color.white, 1f).SetEaseType(ZTweenEaseType.EASE_OUT_QUAD);
+        ZTweenManager.UIColorCrossFade(image, Color.black, Color.white, 1f).SetEaseType(ZTweenEaseType.EASE_OUT_QUAD);
+
+        Host.Run(1.1f);
+        Assert.Equal(1f, sprite.color.b, 3);
+        Assert.Equal(1f, image.color.b, 3);
+        Object.Destroy(go);
+    }
+
+    [Fact]
+    public void ShakeZeroLengthAndAnOrientedStraightMoveEndCleanly()
+    {
+        Host.Exceptions.Clear();
+        float peak = 0f, zeroLength = -1f;
+        ZTweenManager.ValueFromTo(5f, 6f, 1f).SetEaseType(ZTweenEaseType.SHAKE).SetOnUpdateFloat(v => peak = System.Math.Max(peak, v));
+        ZTweenManager.ValueFromTo(0f, 1f, 0f).SetOnUpdateFloat(v => zeroLength = v);
+        var go = new GameObject("Moved");
+        ZTweenManager.MovePosition(go.transform, Vector3.zero, Vector3.right, 1f).SetOrientToPath(true);
+
+        Host.Run(1.1f);
+        Assert.InRange(peak, 5.9f, 6.01f);
+        Assert.Equal(1f, zeroLength);
+        Assert.Empty(Host.Exceptions);
+        Assert.True(go.transform.forward.z > 0.99f);
+        Object.Destroy(go);
     }
 }
 

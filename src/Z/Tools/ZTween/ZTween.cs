@@ -107,8 +107,8 @@ namespace Z.Tools.ZTween
             // whose destruction should end them.
             this.goAutoDispose = null;
             isAutoDisposeUseMonitoredGO = false;
-            InitializeZTweenValues(valueFrom, valueTo);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(valueFrom, valueTo);
 
             return this;
         }
@@ -116,8 +116,8 @@ namespace Z.Tools.ZTween
         {
             this.goAutoDispose = null;
             isAutoDisposeUseMonitoredGO = false;
-            InitializeZTweenValues(values);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(values);
 
             return this;
         }
@@ -133,8 +133,8 @@ namespace Z.Tools.ZTween
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(valueFrom, valueTo);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(valueFrom, valueTo);
 
             return this;
         }
@@ -148,8 +148,8 @@ namespace Z.Tools.ZTween
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(values);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(values);
 
             return this;
         }
@@ -163,8 +163,8 @@ namespace Z.Tools.ZTween
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(valueFrom, valueTo);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(valueFrom, valueTo);
 
             return this;
         }
@@ -179,8 +179,8 @@ namespace Z.Tools.ZTween
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(values);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(values);
 
             return this;
         }
@@ -195,8 +195,8 @@ namespace Z.Tools.ZTween
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(valueFrom, valueTo);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(valueFrom, valueTo);
 
             return this;
         }
@@ -211,8 +211,8 @@ namespace Z.Tools.ZTween
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(values);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(values);
 
             return this;
         }
@@ -227,8 +227,8 @@ namespace Z.Tools.ZTween
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(valueFrom, valueTo);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(valueFrom, valueTo);
 
             return this;
         }
@@ -243,8 +243,8 @@ namespace Z.Tools.ZTween
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(values);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(values);
 
             return this;
         }
@@ -259,8 +259,8 @@ namespace Z.Tools.ZTween
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(valueFrom, valueTo);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(valueFrom, valueTo);
 
             return this;
         }
@@ -275,8 +275,8 @@ namespace Z.Tools.ZTween
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(values);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(values);
 
             return this;
         }
@@ -294,9 +294,7 @@ namespace Z.Tools.ZTween
             {
                 this.valueZTweenFrom = valueFrom;
                 this.valueZTweenTo = new Vector3(GetClosestRotation(valueFrom.x, valueTo.x), isUseVector2 || isUseVector3 ? GetClosestRotation(valueFrom.y, valueTo.y) : 0f, isUseVector3 ? GetClosestRotation(valueFrom.z, valueTo.z) : 0f);
-                // valueDiff is built from the raw target, while the LINEAR and QUAD eases use
-                // valueDiff and the other eases use the adjusted valueZTweenTo.
-                this.valueDiff = valueTo - valueFrom;
+                this.valueDiff = this.valueZTweenTo - valueFrom;
             }
             else
             {
@@ -399,7 +397,7 @@ namespace Z.Tools.ZTween
 
         /// <summary>
         /// Resets timing, loop, easing and callback state so a pooled instance starts fresh. It
-        /// must run after the value setup, which reads actionType and the vector flags.
+        /// must run before the value setup, which reads actionType and the vector flags.
         /// </summary>
         void InitializeZTweenProperties(float timeLength, bool isUseVector2, bool isUseVector3, ZTweenActionType actionType = ZTweenActionType.NONE)
         {
@@ -414,6 +412,11 @@ namespace Z.Tools.ZTween
             this.actionType = actionType;
 
             this.timeDelayLength = 0f;
+            this.isUseDelayOnLoop = false;
+            this.isUseDelayOnPingPong = false;
+            this.isOrientToPath = false;
+            // A new tween waits for Play, which auto-play calls at once.
+            _isPause = true;
 
             tick = 0f;
             tickDelay = 0f;
@@ -843,8 +846,8 @@ namespace Z.Tools.ZTween
                     {
                         if (isUseDelayOnLoop == true)
                         {
-                            tick = timeLength;
                             tickOnFinishLeft = tick - timeLength;
+                            tick = timeLength;
                         }
                         else
                         {
@@ -866,19 +869,23 @@ namespace Z.Tools.ZTween
 
                     if (_isPingPong)
                     {
-                        // On the last loop tick is left below 0 and not folded back; the finish
-                        // step below then pauses the tween.
+                        // On the last loop tick is clamped to 0 and not folded back, so the start
+                        // value is written exactly; the finish step below then pauses the tween.
                         if (loopCount > 1 || loopCount == 0)
                         {
                             if (isUseDelayOnPingPong == true || isUseDelayOnLoop == true)
                             {
-                                tick = 0f;
                                 tickOnFinishLeft = -tick;
+                                tick = 0f;
                             }
                             else
                             {
                                 tick = -tick;
                             }
+                        }
+                        else
+                        {
+                            tick = 0f;
                         }
                     }
                     else
@@ -887,9 +894,9 @@ namespace Z.Tools.ZTween
                     }
                 }
 
-                // A timeLength of 0 gives a ratio of NaN or infinity; the zero guard only runs on
-                // the frame a delay ends.
-                ratioZTween = tick / timeLength;
+                // A timeLength of 0 has no time to divide: it jumps to the end going forward and to
+                // the start on a ping-pong's way back.
+                ratioZTween = timeLength > 0f ? tick / timeLength : (direction > 0 ? 1f : 0f);
 
 
                 switch (easeType)
@@ -900,8 +907,8 @@ namespace Z.Tools.ZTween
                         valueZTweenCurrent = valueZTweenFrom + valueDiff * ratioZTween;
                         break;
                     case ZTweenEaseType.EASE_IN_QUAD:
-                        // Only the LINEAR and QUAD curves take a difference; the rest take the end
-                        // value and subtract the start inside.
+                        // Only the LINEAR, QUAD, SHAKE and PUNCH curves take a difference; the rest
+                        // take the end value and subtract the start inside.
                         valueZTweenCurrent = new Vector3(CalculateEaseInQuad(valueZTweenFrom.x, valueDiff.x, ratioZTween), isUseVector2 || isUseVector3 ? CalculateEaseInQuad(valueZTweenFrom.y, valueDiff.y, ratioZTween) : 0f, isUseVector3 ? CalculateEaseInQuad(valueZTweenFrom.z, valueDiff.z, ratioZTween) : 0f);
                         break;
                     case ZTweenEaseType.EASE_OUT_QUAD:
@@ -995,16 +1002,12 @@ namespace Z.Tools.ZTween
                         valueZTweenCurrent = new Vector3(CalculateEaseSpring(valueZTweenFrom.x, valueZTweenTo.x, ratioZTween), isUseVector2 || isUseVector3 ? CalculateEaseSpring(valueZTweenFrom.y, valueZTweenTo.y, ratioZTween) : 0f, isUseVector3 ? CalculateEaseSpring(valueZTweenFrom.z, valueZTweenTo.z, ratioZTween) : 0f);
                         break;
                     case ZTweenEaseType.SHAKE:
-                        // SHAKE and PUNCH treat valueZTweenTo as an offset and add it to the start
-                        // on every frame, so the target grows each update while the tween runs.
-                        valueZTweenTo = valueZTweenFrom + valueZTweenTo;
-                        valueDiff = valueZTweenTo - valueZTweenFrom;
-                        valueZTweenCurrent = new Vector3(CalculateTweenOnAnimationCurve(valueZTweenFrom.x, valueZTweenTo.x, ratioZTween, shakeAnimationCurve), isUseVector2 || isUseVector3 ? CalculateTweenOnAnimationCurve(valueZTweenFrom.y, valueZTweenTo.y, ratioZTween, shakeAnimationCurve) : 0f, isUseVector3 ? CalculateTweenOnAnimationCurve(valueZTweenFrom.z, valueZTweenTo.z, ratioZTween, shakeAnimationCurve) : 0f);
+                        // SHAKE and PUNCH scale the curve by the change valueDiff and add it to the
+                        // start, so the value swings toward the target and ends where it began.
+                        valueZTweenCurrent = new Vector3(CalculateTweenOnAnimationCurve(valueZTweenFrom.x, valueDiff.x, ratioZTween, shakeAnimationCurve), isUseVector2 || isUseVector3 ? CalculateTweenOnAnimationCurve(valueZTweenFrom.y, valueDiff.y, ratioZTween, shakeAnimationCurve) : 0f, isUseVector3 ? CalculateTweenOnAnimationCurve(valueZTweenFrom.z, valueDiff.z, ratioZTween, shakeAnimationCurve) : 0f);
                         break;
                     case ZTweenEaseType.PUNCH:
-                        valueZTweenTo = valueZTweenFrom + valueZTweenTo;
-                        valueDiff = valueZTweenTo - valueZTweenFrom;
-                        valueZTweenCurrent = new Vector3(CalculateTweenOnAnimationCurve(valueZTweenFrom.x, valueZTweenTo.x, ratioZTween, punchAnimationCurve), isUseVector2 || isUseVector3 ? CalculateTweenOnAnimationCurve(valueZTweenFrom.y, valueZTweenTo.y, ratioZTween, punchAnimationCurve) : 0f, isUseVector3 ? CalculateTweenOnAnimationCurve(valueZTweenFrom.z, valueZTweenTo.z, ratioZTween, punchAnimationCurve) : 0f);
+                        valueZTweenCurrent = new Vector3(CalculateTweenOnAnimationCurve(valueZTweenFrom.x, valueDiff.x, ratioZTween, punchAnimationCurve), isUseVector2 || isUseVector3 ? CalculateTweenOnAnimationCurve(valueZTweenFrom.y, valueDiff.y, ratioZTween, punchAnimationCurve) : 0f, isUseVector3 ? CalculateTweenOnAnimationCurve(valueZTweenFrom.z, valueDiff.z, ratioZTween, punchAnimationCurve) : 0f);
                         break;
                 }
 
@@ -1024,9 +1027,9 @@ namespace Z.Tools.ZTween
                 {
                     transform.position = valueZTweenCurrent;
 
-                    // Orientation looks a little ahead on the path; near the end there is no point
-                    // ahead, so facing is left unchanged.
-                    if (isOrientToPath && ratioZTween < 0.999f)
+                    // Orientation looks a little ahead on the path, which only a path tween has; near
+                    // the end there is no point ahead, so facing is left unchanged.
+                    if (isOrientToPath && isUseArrayValues && ratioZTween < 0.999f)
                     {
                         transform.LookAt(GetPoint(ratioZTween + 0.001f), Vector3.up);
                     }
@@ -1035,7 +1038,7 @@ namespace Z.Tools.ZTween
                 {
                     transform.localPosition = valueZTweenCurrent;
 
-                    if (isOrientToPath && ratioZTween < 0.999f)
+                    if (isOrientToPath && isUseArrayValues && ratioZTween < 0.999f)
                     {
                         if (transform.parent != null)
                         {
@@ -1077,7 +1080,7 @@ namespace Z.Tools.ZTween
                     rectTransform.anchoredPosition = new Vector2(valueZTweenCurrent.x, valueZTweenCurrent.y);
 
 
-                    if (isOrientToPath && ratioZTween < 0.999f)
+                    if (isOrientToPath && isUseArrayValues && ratioZTween < 0.999f)
                     {
                         // For UI the heading is the angle of travel in the anchored plane, applied
                         // as a z rotation.
@@ -1091,7 +1094,7 @@ namespace Z.Tools.ZTween
                 {
                     rectTransform.anchoredPosition3D = valueZTweenCurrent;
 
-                    if (isOrientToPath && ratioZTween < 0.999f)
+                    if (isOrientToPath && isUseArrayValues && ratioZTween < 0.999f)
                     {
                         Vector3 diff = GetPoint(ratioZTween + 0.001f) - rectTransform.anchoredPosition3D;
                         float angle = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;

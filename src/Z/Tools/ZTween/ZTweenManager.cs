@@ -73,7 +73,8 @@ namespace Z.Tools.ZTween{
 		public static void PauseAll(){
 			// Pausing turns off the manager's own GameObject, so Unity stops calling its Update.
 			// Every tween freezes at its current value and no time is added while paused.
-			goZTweenManager.SetActive(false);
+			if(isInitializedZTweens)
+				goZTweenManager.SetActive(false);
 		}
 
 		/// <summary>
@@ -82,13 +83,17 @@ namespace Z.Tools.ZTween{
 		public static void ResumeAll(){
 			// Turning the GameObject back on restarts the per-frame Update. Tweens continue from
 			// where they stopped, because no delta time was collected while paused.
-			goZTweenManager.SetActive(true);
+			if(isInitializedZTweens)
+				goZTweenManager.SetActive(true);
 		}
 
 		/// <summary>
 		/// All active Z tween will be removed.
 		/// </summary>
 		public static void DisposeAll(){
+			// Before the first tween there is no pool and no manager, so nothing is left to do.
+			if(!isInitializedZTweens)
+				return;
 			// With an empty list, First would be null and currNode.Next would throw. The count
 			// check prevents that.
 			if(zTweenActived.Count>0){
@@ -203,15 +208,15 @@ namespace Z.Tools.ZTween{
 		/// <param name="quaternion">Original Quaternion.</param>
 		static Vector3 GetEulerAnglesFromQuaternion(Quaternion quaternion){
 			
-			// Only the squares of w, y and z are needed by the formula below, so x is not squared.
-			float sqW = quaternion.w * quaternion.w;
+			// Only the squares of x, y and z are needed by the formula below, so w is not squared.
+			float sqX = quaternion.x * quaternion.x;
 			float sqY = quaternion.y * quaternion.y;
 			float sqZ = quaternion.z * quaternion.z;
-			// Mathf.Atan2 and Mathf.Asin return radians, so all three components of this vector
-			// are in radians.
-			return new Vector3(Mathf.Atan2(2f * quaternion.x * quaternion.w + 2f * quaternion.y * quaternion.z, 1 - 2f * (sqZ + sqW)),
-			  Mathf.Asin(2f * (quaternion.x * quaternion.z - quaternion.w * quaternion.y)),
-			  Mathf.Atan2(2f * quaternion.x * quaternion.y + 2f * quaternion.z * quaternion.w, 1 - 2f * (sqY + sqZ)));
+			// The angles are taken in Unity's euler order (z, then x, then y), and the radians of
+			// Mathf.Asin and Mathf.Atan2 are turned into the degrees eulerAngles takes.
+			return new Vector3(Mathf.Asin(2f * (quaternion.x * quaternion.w - quaternion.y * quaternion.z)),
+			  Mathf.Atan2(2f * quaternion.x * quaternion.z + 2f * quaternion.y * quaternion.w, 1 - 2f * (sqX + sqY)),
+			  Mathf.Atan2(2f * quaternion.x * quaternion.y + 2f * quaternion.z * quaternion.w, 1 - 2f * (sqX + sqZ))) * Mathf.Rad2Deg;
 		}
 	
 		#region All ZTween
@@ -722,7 +727,7 @@ namespace Z.Tools.ZTween{
 		public static ZTween SpriteRendererColorCrossFade(SpriteRenderer spriteRenderer,Color from,Color to,float timeLength,bool isAutoPlay=true){
 			// Only r, g and b of the two colours are passed. The alpha of from and to is not
 			// carried into the tween.
-			return ActivateNewZTween(spriteRenderer,new Vector3(from.r,from.g,from.b),new Vector3(to.r,to.g,to.b),timeLength,isAutoPlay,true,false,GetZTween(),ZTweenActionType.COLOR_SPRITE);
+			return ActivateNewZTween(spriteRenderer,new Vector3(from.r,from.g,from.b),new Vector3(to.r,to.g,to.b),timeLength,isAutoPlay,false,true,GetZTween(),ZTweenActionType.COLOR_SPRITE);
 		}
 
 		
@@ -897,7 +902,7 @@ namespace Z.Tools.ZTween{
 		/// <param name="isAutoPlay">If set to <c>true</c> cross fade motion will be set in, otherwise use ZTween.Play(Vector3); or ZTween.Restart(); to start.</param>
 		public static ZTween UIColorCrossFade(Graphic graphic,Color from,Color to,float timeLength,bool isAutoPlay=true){
 			// Only r, g and b are passed, so the alpha of from and to does not take part.
-			return ActivateNewZTween(graphic,new Vector3(from.r,from.g,from.b),new Vector3(to.r,to.g,to.b),timeLength,isAutoPlay,true,false,GetZTween(),ZTweenActionType.COLOR_UI);
+			return ActivateNewZTween(graphic,new Vector3(from.r,from.g,from.b),new Vector3(to.r,to.g,to.b),timeLength,isAutoPlay,false,true,GetZTween(),ZTweenActionType.COLOR_UI);
 		}
 
 		/// <summary>
