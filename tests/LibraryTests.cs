@@ -8,7 +8,7 @@ using Z.Tools.ZTween;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Job 24: ZTween, driven by the engine stand-in's frames.</summary>
+/// <summary>ZTween, driven by the engine stand-in's frames.</summary>
 public class ZTweenTests
 {
     [Fact]
@@ -173,7 +173,7 @@ public class ZTweenTests
     }
 }
 
-/// <summary>Job 25: trivia progress bits and StaticVars kept in PlayerPrefs.</summary>
+/// <summary>Trivia progress bits and StaticVars kept in PlayerPrefs.</summary>
 public class ProgressDataTests
 {
     public ProgressDataTests()

@@ -29,7 +29,7 @@ internal static class MinigameSteps
         p.Type(cards.Split(' ').SelectMany(c => new[] { "scan " + c, c == "W7" || c == "S8" ? "wait 6.5" : "wait 2.5" }).ToArray());
 }
 
-/// <summary>Job 8: the ablution minigame, with its scoring, grading and exit rules.</summary>
+/// <summary>The ablution minigame, with its scoring, grading and exit rules.</summary>
 public class MinigameWudhuTests
 {
     [Fact]
@@ -130,7 +130,7 @@ public class MinigameWudhuTests
     }
 }
 
-/// <summary>Job 9: a prayer minigame (Shubuh, MinigameId 1) with its rakaat counter and environment scene.</summary>
+/// <summary>A prayer minigame (Shubuh, MinigameId 1) with its rakaat counter and environment scene.</summary>
 public class MinigameShalatTests
 {
     [Fact]
@@ -153,7 +153,7 @@ public class MinigameShalatTests
     }
 }
 
-/// <summary>Job 10: Ramadan trivia cards, their first scans and milestones.</summary>
+/// <summary>Ramadan trivia cards, their first scans and milestones.</summary>
 public class MinigameTriviaTests
 {
     [Fact]
@@ -193,7 +193,7 @@ public class MinigameTriviaTests
     }
 }
 
-/// <summary>Job 11: headset-box mode for the next minigame, with the torch where the flashlight toggle allows it.</summary>
+/// <summary>Headset-box mode for the next minigame, with the torch where the flashlight toggle allows it.</summary>
 public class MinigameHeadsetBoxTests
 {
     [Fact]

@@ -13,8 +13,8 @@ using Renvetra.Onyx.Unity.Object;
 using Renvetra.Onyx.Unity.Utils;
 using Xunit;
 
-/// <summary>Jobs 18-23: the SDK's achievements, leaderboards, market, analytics, attribution and push through the `onyx` commands.</summary>
-public class SdkJobTests
+/// <summary>The SDK's achievements, leaderboards, market, analytics, attribution and push through the `onyx` commands.</summary>
+public class SdkTests
 {
     /// <summary>A fresh run signed in as fb-aisyah (user 1001) once the automatic login has finished.</summary>
     internal static Player SignedIn()
@@ -26,7 +26,7 @@ public class SdkJobTests
     }
 
     [Fact]
-    public void Job18_AchievementsShowLoadAndTakeProgress()
+    public void AchievementsShowLoadAndTakeProgress()
     {
         using var p = SignedIn();
         Assert.Contains("panels shown: Achievement Panel UI(Clone)", p.Type("onyx achievement-panel show"));
@@ -39,7 +39,7 @@ public class SdkJobTests
     }
 
     [Fact]
-    public void Job19_LeaderboardsShowLoadPageAndTakeScores()
+    public void LeaderboardsShowLoadPageAndTakeScores()
     {
         using var p = SignedIn();
         Assert.Contains("panels shown: LB Panel(Clone)", p.Type("onyx leaderboard-panel show"));
@@ -55,7 +55,7 @@ public class SdkJobTests
     }
 
     [Fact]
-    public void Job20_MarketRegistersReadsAndRefusesSpendingAtBalanceZero()
+    public void MarketRegistersReadsAndRefusesSpendingAtBalanceZero()
     {
         using var p = SignedIn();
         Assert.Contains("panels shown: Market UI(Clone)", p.Type("onyx market-panel show"));
@@ -68,7 +68,7 @@ public class SdkJobTests
     }
 
     [Fact]
-    public void Job21_AnalyticsReachGameAnalyticsAndFirebaseWithSceneChanges()
+    public void AnalyticsReachGameAnalyticsAndFirebaseWithSceneChanges()
     {
         using var p = new Player();
         Assert.Contains("design:Onyx:Game:Start", GameAnalytics.Events);
@@ -84,7 +84,7 @@ public class SdkJobTests
     }
 
     [Fact]
-    public void Job22_AttributionDataAndItsErrorBecomeEvents()
+    public void AttributionDataAndItsErrorBecomeEvents()
     {
         using var p = new Player();
         p.Type("conversion {\"af_status\":\"Organic\"}",
@@ -100,7 +100,7 @@ public class SdkJobTests
     }
 
     [Fact]
-    public void Job23_PushSubscriptionTagsAndPostsReachOneSignal()
+    public void PushSubscriptionTagsAndPostsReachOneSignal()
     {
         using var p = new Player();
         Assert.True(OneSignal.Initialized && OneSignal.Subscribed);
@@ -112,7 +112,7 @@ public class SdkJobTests
     }
 }
 
-/// <summary>The rules jobs 18-22 rest on: transport and body errors, signature and session checks, balances, periods, organic installs.</summary>
+/// <summary>The rules under achievements, leaderboards, market, analytics and attribution: transport and body errors, signature and session checks, balances, periods, organic installs.</summary>
 public class SdkRuleTests
 {
     private static readonly string[] Calls =
@@ -132,7 +132,7 @@ public class SdkRuleTests
     [Fact]
     public void NoReplyFromTheServerIs9000()
     {
-        using var p = SdkJobTests.SignedIn();
+        using var p = SdkTests.SignedIn();
         p.Server.Stop();
         AssertEachCallAnswers(p, 9000);
     }
@@ -140,7 +140,7 @@ public class SdkRuleTests
     [Fact]
     public void UnreadableReplyIs9001()
     {
-        using var p = SdkJobTests.SignedIn();
+        using var p = SdkTests.SignedIn();
         using var junk = new JunkServer();
         ServerApiUrl.Instance.Host = junk.Url;
         AssertEachCallAnswers(p, 9001);
@@ -149,7 +149,7 @@ public class SdkRuleTests
     [Fact]
     public void ForgedSignatureIs1000AndUnknownSessionIs4000()
     {
-        using var p = SdkJobTests.SignedIn();
+        using var p = SdkTests.SignedIn();
         p.Server.Credit(1001, "coin", 150);
         OnyxManager onyx = p.Session.Scene.Onyx;
         SpendUserCurrencyMessage spend = new SpendUserCurrencyMessage
@@ -173,7 +173,7 @@ public class SdkRuleTests
     [Fact]
     public void BuyingAndSpendingNeedTheBalance()
     {
-        using var p = SdkJobTests.SignedIn();
+        using var p = SdkTests.SignedIn();
         p.Server.Credit(1001, "coin", 150);
         Assert.Contains("ErrorCode 0 (ok) {\"ItemPackId\":\"starter-pack\"", p.Type("onyx buy starter-pack 0"));
         Assert.Contains("(ok) {\"CurrencyId\":\"coin\",\"NewCurrencyValue\":50", p.Type("onyx currency coin"));
@@ -186,7 +186,7 @@ public class SdkRuleTests
     [Fact]
     public void LeaderboardPagesAreClearedWhenThePeriodChanges()
     {
-        using var p = SdkJobTests.SignedIn();
+        using var p = SdkTests.SignedIn();
         p.Type("onyx leaderboard-score 1 300");
         LeaderboardObject board = new LeaderboardManager().CreateLeaderboard("1");
         board.LoadPage(0, null);

@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 12: screen recording, its after-record screen and the copy into the album.</summary>
+/// <summary>Screen recording, its after-record screen and the copy into the album.</summary>
 public class ServiceRecordingTests
 {
     [Fact]
@@ -45,7 +45,7 @@ public class ServiceRecordingTests
     }
 }
 
-/// <summary>Job 13: each Escape closes the layer on top and steps the displayed level back.</summary>
+/// <summary>Each Escape closes the layer on top and steps the displayed level back.</summary>
 public class ServiceEscapeTests
 {
     [Fact]
@@ -90,7 +90,7 @@ public class ServiceEscapeTests
     }
 }
 
-/// <summary>Job 14: today's prayer times synced from the server and a reminder per prayer, every five minutes.</summary>
+/// <summary>Today's prayer times synced from the server and a reminder per prayer, every five minutes.</summary>
 public class ServicePrayerReminderTests
 {
     private static readonly TimeSpan[] Jakarta = { new(4, 5, 0), new(11, 48, 0), new(15, 10, 0), new(17, 58, 0), new(19, 10, 0) };
@@ -131,7 +131,7 @@ public class ServicePrayerReminderTests
     }
 }
 
-/// <summary>Job 15: the periodic save every three minutes and its achievement upload.</summary>
+/// <summary>The periodic save every three minutes and its achievement upload.</summary>
 public class ServicePeriodicSaveTests
 {
     [Fact]
@@ -151,7 +151,7 @@ public class ServicePeriodicSaveTests
     }
 }
 
-/// <summary>Job 16: volume matching, the mic button, the FPS label, the AR and music toggles, the update button.</summary>
+/// <summary>Volume matching, the mic button, the FPS label, the AR and music toggles, the update button.</summary>
 public class ServiceSmallBehaviourTests
 {
     [Fact]
@@ -195,7 +195,7 @@ public class ServiceSmallBehaviourTests
     }
 }
 
-/// <summary>Job 17: MyAnalytics's reports reach GameAnalytics under their event names.</summary>
+/// <summary>MyAnalytics's reports reach GameAnalytics under their event names.</summary>
 public class ServiceAnalyticsTests
 {
     [Fact]

@@ -22,11 +22,11 @@ internal static class HomeScreen
     }
 }
 
-/// <summary>Jobs 1-7: start-up, enter, settings, card selection and achievement windows, exit, login and card packs, as a player types them.</summary>
-public class HomeJobTests
+/// <summary>Start-up, enter, settings, card selection and achievement windows, exit, login and card packs, as a player types them.</summary>
+public class HomeTests
 {
     [Fact]
-    public void Job1_StartUpShowsTheMenuWithItsMusicTitlesLoginAndUpdatePopup()
+    public void StartUpShowsTheMenuWithItsMusicTitlesLoginAndUpdatePopup()
     {
         using var p = new Player();
         string screen = p.Type("login fb-aisyah", "wait 4", "show");
@@ -39,7 +39,7 @@ public class HomeJobTests
     }
 
     [Fact]
-    public void Job2_EnterGreetsFadesTheMusicShowsTheMenuIdlesAndSparksOnTap()
+    public void EnterGreetsFadesTheMusicShowsTheMenuIdlesAndSparksOnTap()
     {
         using var p = new Player();
         string entering = p.Type("wait 4", "click StartButton", "show");
@@ -57,7 +57,7 @@ public class HomeJobTests
     }
 
     [Fact]
-    public void Job3_SettingsSetTheVolumesAndTheyAreKeptAcrossARestart()
+    public void SettingsSetTheVolumesAndTheyAreKeptAcrossARestart()
     {
         using var p = HomeScreen.Entered();
         string open = p.Type("click SettingsButton", "wait 1", "slide MusicSlider 60", "slide SoundSlider 40", "show");
@@ -77,7 +77,7 @@ public class HomeJobTests
     [Theory]
     [InlineData("CardSelectionButton", "CardSelectionScreen", "CardSelectionCloseButton")]
     [InlineData("AchievementButton", "AchievementWindow", "AchievementCloseButton")]
-    public void Job4_AWindowSwitchesTheMusicAndTheHomeFeatures(string button, string window, string close)
+    public void AWindowSwitchesTheMusicAndTheHomeFeatures(string button, string window, string close)
     {
         using var p = HomeScreen.Entered();
         string open = p.Type("click " + button, "wait 1", "show");
@@ -92,7 +92,7 @@ public class HomeJobTests
     }
 
     [Fact]
-    public void Job5_EscapeOrTheExitButtonAsksAndOnlyYesQuits()
+    public void EscapeOrTheExitButtonAsksAndOnlyYesQuits()
     {
         using var p = HomeScreen.Entered();
         string asked = p.Type("key Escape", "wait 1", "show");
@@ -108,7 +108,7 @@ public class HomeJobTests
     }
 
     [Fact]
-    public void Job6_AFailedLoginOpensThePopupWhoseButtonTriesAgain()
+    public void AFailedLoginOpensThePopupWhoseButtonTriesAgain()
     {
         using var p = new Player();
         string failed = p.Type("login none", "wait 4", "show");
@@ -121,7 +121,7 @@ public class HomeJobTests
     }
 
     [Fact]
-    public void Job7_ARightCodeUnlocksThePackForGoodAndOpensItsGames()
+    public void ARightCodeUnlocksThePackForGoodAndOpensItsGames()
     {
         using var p = HomeScreen.Entered("login fb-aisyah");
         p.Server.AddVoucher("HOME-TEST-WUDHU", 0, 1);
@@ -141,7 +141,7 @@ public class HomeJobTests
     }
 }
 
-/// <summary>Jobs 1, 2, 3, 5 and 6: the rules under them (muting, a fading panel's colours, Escape's level, the version results, no login offline).</summary>
+/// <summary>The rules under start-up, enter, settings, exit and login (muting, a fading panel's colours, Escape's level, the version results, no login offline).</summary>
 public class HomeRuleTests
 {
     [Fact]
@@ -228,7 +228,7 @@ public class HomeRuleTests
     }
 }
 
-/// <summary>Job 7: card packs, signed out, signed in with the voucher history, each rejected code and offline.</summary>
+/// <summary>Card packs, signed out, signed in with the voucher history, each rejected code and offline.</summary>
 public class HomeCardPackTests
 {
     [Fact]
