@@ -206,8 +206,7 @@ public class MiniGameController : MonoBehaviour
 
         // Intro sounds sit 6 slots after MinigameId in the SFX storage, so MinigameId 1 uses slot
         // 7.
-        AudioClip introSFX = _sfxAudioStorage.audioStorage[StaticVars.MinigameId + 6];
-        _sfxAudioSource.clip = introSFX;
+        _sfxAudioSource.clip = _sfxAudioStorage.audioStorage[StaticVars.MinigameId + 6];
         _sfxAudioSource.Play();
 
         yield return new WaitForSeconds(0.5f);
@@ -288,7 +287,7 @@ public class MiniGameController : MonoBehaviour
 
         // This runs after AnswerQuestion has advanced the counter, so −1 gives the question just
         // answered. CorrectAnswerAnimatorKeys holds indices into AnimatorKeys.
-        ModelAnimator.SetTrigger(AnimatorKeys[(int)CorrectAnswerAnimatorKeys[_currentQuestionNumber - 1]]);
+        ModelAnimator.SetTrigger(AnimatorKeys[CorrectAnswerAnimatorKeys[_currentQuestionNumber - 1]]);
     }
 
     private IEnumerator PlayDelayedAudio(float delay)
@@ -534,8 +533,7 @@ public class MiniGameController : MonoBehaviour
             // _maxScore is the score of a flawless run, where the combo grows 1, 2, 3 and so on.
             // Mathf.Pow is truncated before the multiply, so every step is a multiple of 100. With
             // ComboPower 1.1 and three questions the maximum is 100 + 200 + 300 = 600.
-            int tempScore = 100 * (int)Mathf.Pow(i + 1, ComboPower);
-            _maxScore += tempScore;
+            _maxScore += 100 * (int)Mathf.Pow(i + 1, ComboPower);
         }
 
         _isAlreadyInitialized = true;
@@ -827,7 +825,7 @@ public class MiniGameController : MonoBehaviour
         bool connected = !(Application.internetReachability == NetworkReachability.NotReachable);
         if (serviceManager.Onyx.User.IsAuthenticated && connected)
         {
-            serviceManager.AchievementSubmitProgress(13, (int)_progressAmount);
+            serviceManager.AchievementSubmitProgress(13, _progressAmount);
         }
         else
         {
@@ -1022,7 +1020,7 @@ public class MiniGameController : MonoBehaviour
 
                             // The percentage is floored, so 400 of 600 gives 66. Only a run with
                             // no misses reaches exactly 100.
-                            _scorePercentage = Mathf.FloorToInt((float)_score / (float)_maxScore * 100);
+                            _scorePercentage = Mathf.FloorToInt((float)_score / _maxScore * 100);
 
                             if (_currentQuestionNumber == QuestionAmount)
                             {
@@ -1053,7 +1051,7 @@ public class MiniGameController : MonoBehaviour
 
                                     _popupScoreIndex = 0;
 
-                                    MyAnalytics.ReportScores((int)StaticVars.MinigameId, "A", _score);
+                                    MyAnalytics.ReportScores(StaticVars.MinigameId, "A", _score);
                                 }
                                 else if (_scorePercentage > 49)
                                 {
@@ -1063,7 +1061,7 @@ public class MiniGameController : MonoBehaviour
 
                                     _popupScoreIndex = 1;
 
-                                    MyAnalytics.ReportScores((int)StaticVars.MinigameId, "B", _score);
+                                    MyAnalytics.ReportScores(StaticVars.MinigameId, "B", _score);
                                 }
                                 else if (_scorePercentage > -1)
                                 {
@@ -1073,7 +1071,7 @@ public class MiniGameController : MonoBehaviour
 
                                     _popupScoreIndex = 2;
 
-                                    MyAnalytics.ReportScores((int)StaticVars.MinigameId, "C", _score);
+                                    MyAnalytics.ReportScores(StaticVars.MinigameId, "C", _score);
                                 }
                                 else
                                 {
@@ -1303,8 +1301,7 @@ public class MiniGameController : MonoBehaviour
             // 12 uses 18.
             if (audioIndex == 12 || audioIndex == 13 || audioIndex == 16 || audioIndex == 25)//talk SFX
             {
-                AudioClip clip = _sfxAudioStorage.audioStorage[audioIndex + 6];
-                _sfxAudioSource.clip = clip;
+                _sfxAudioSource.clip = _sfxAudioStorage.audioStorage[audioIndex + 6];
                 _sfxAudioSource.Play();
             }
         }
