@@ -380,7 +380,7 @@ namespace Z.Tools.ZTween
                 prevPt = pt;
             }
 
-            float tmp = 0;
+            float lengthRatioSum = 0;
 
             for (int i = 0; i < lengthsValues.Length; i++)
             {
@@ -389,9 +389,8 @@ namespace Z.Tools.ZTween
                 // Each entry becomes the running share of total length, so lengthsRatioValues
                 // rises toward 1. If every user point is the same, totalLengthValue is 0 and this
                 // divides by zero.
-                float t = lengthsValues[i] / totalLengthValue;
-                tmp += t;
-                lengthsRatioValues[i] = tmp;
+                lengthRatioSum += lengthsValues[i] / totalLengthValue;
+                lengthsRatioValues[i] = lengthRatioSum;
             }
         }
 
@@ -1433,9 +1432,7 @@ namespace Z.Tools.ZTween
 
         public Vector3 GetPoint(float ratioZTween)
         {
-            float value = GetMap(ratioZTween);
-
-            return Interpolate(value);
+            return Interpolate(GetMap(ratioZTween));
         }
 
         Vector3 Interpolate(float fract)
