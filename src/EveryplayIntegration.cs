@@ -29,7 +29,7 @@ public class EveryplayIntegration : MonoBehaviour
     void Start()
     {
         thumbnailWidth = Screen.width;
-        float aspect = (float)Screen.height / (float)Screen.width;
+        float aspect = (float)Screen.height / Screen.width;
         // E.g. 1080 by 1920 gives aspect 1.778 and height 1920, keeping the thumbnail at screen
         // proportions.
         thumbnailHeight = Mathf.RoundToInt(thumbnailWidth * aspect);

@@ -41,9 +41,7 @@ public class ProgressData : MonoBehaviour {
     /// <returns></returns>
     public static bool ReadTriviaScanStatus(int index = 0)
     {
-        bool status = (StaticVars.TriviaScannedStatus & (1 << index)) > 0;
-
-        return status;
+        return (StaticVars.TriviaScannedStatus & (1 << index)) > 0;
     }
 
     /// <summary>

@@ -190,15 +190,15 @@ public class StaticVars : MonoBehaviour {
         PlayerPrefs.SetString("10Scan", Trivia10Scanned.ToString());
         PlayerPrefs.SetString("20Scan", Trivia20Scanned.ToString());
 
-        string key;
-        string keyB;
+        string highScoreKey;
+        string timesPlayedKey;
 
         // Keys are built per slot, e.g. "Highscore3" and "TimesPlayed3".
         for (int i = 0; i < 7; i++) {
-            key = "Highscore" + i;
-            keyB = "TimesPlayed" + i;
-            PlayerPrefs.SetInt(key, HighScores[i]);
-            PlayerPrefs.SetInt(keyB, TimesPlayed[i]);
+            highScoreKey = "Highscore" + i;
+            timesPlayedKey = "TimesPlayed" + i;
+            PlayerPrefs.SetInt(highScoreKey, HighScores[i]);
+            PlayerPrefs.SetInt(timesPlayedKey, TimesPlayed[i]);
         }
 
         PlayerPrefs.SetInt("TriviasScannedAmount", TriviasScannedAmount);
@@ -286,20 +286,20 @@ public class StaticVars : MonoBehaviour {
 
         }
 
-        string key;
-        string keyB;
+        string highScoreKey;
+        string timesPlayedKey;
 
         for (int i = 0; i < 7; i++) {
-            key = "Highscore" + i;
-            keyB = "TimesPlayed" + i;
-            if(PlayerPrefs.HasKey(key)){
-                HighScores[i] = PlayerPrefs.GetInt(key);
+            highScoreKey = "Highscore" + i;
+            timesPlayedKey = "TimesPlayed" + i;
+            if(PlayerPrefs.HasKey(highScoreKey)){
+                HighScores[i] = PlayerPrefs.GetInt(highScoreKey);
             }
 
-            if(PlayerPrefs.HasKey(keyB))
+            if(PlayerPrefs.HasKey(timesPlayedKey))
             {
 
-                TimesPlayed[i] = PlayerPrefs.GetInt(keyB);
+                TimesPlayed[i] = PlayerPrefs.GetInt(timesPlayedKey);
             }
         }
 

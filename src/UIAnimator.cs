@@ -58,9 +58,9 @@ public class UIAnimator : MonoBehaviour
             PseudoLoopFade(1f, 0f);
         }
     }
-    void PseudoLoopFade(float scaleFrom, float scaleTo)
+    void PseudoLoopFade(float alphaFrom, float alphaTo)
     {
-        ZTweenManager.ValueFromTo(scaleFrom, scaleTo, 1f, true)
+        ZTweenManager.ValueFromTo(alphaFrom, alphaTo, 1f, true)
     .   SetIgnoreTimeScale(false)
         .SetEaseType(ZTweenEaseType.EASE_IN_OUT_QUAD)
         .SetOnUpdateFloat(delegate (float value)
@@ -84,7 +84,7 @@ public class UIAnimator : MonoBehaviour
              {
                 // Restarts with the bounds swapped, so alpha goes 1 to 0, then 0 to 1, and so on
                 // for as long as the object lives.
-                PseudoLoopFade(scaleTo, scaleFrom);
+                PseudoLoopFade(alphaTo, alphaFrom);
              });
     }
 

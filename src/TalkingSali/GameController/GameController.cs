@@ -299,8 +299,8 @@ namespace TalkingSali.GameController
             {
                 Vector2 pos = ParticleCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0));
                 // Z = 10 puts the particle in front of ParticleCamera. The spark lives 0.5 s.
-                GameObject cur = Instantiate(ClickParticle, new Vector3(pos.x, pos.y, 10), Quaternion.Euler(Vector3.up));
-                Destroy(cur, 0.5f);
+                GameObject spark = Instantiate(ClickParticle, new Vector3(pos.x, pos.y, 10), Quaternion.Euler(Vector3.up));
+                Destroy(spark, 0.5f);
                 animationCooldownCount = 20;
             }
 
@@ -315,8 +315,8 @@ namespace TalkingSali.GameController
                 PersistentParticle.SetActive(false);
             }
 
-            // Escape opens the exit prompt only when no overlay is displayed, that is, at level 0.
-            if (Input.GetKeyDown(KeyCode.Escape) && StaticVars.DisplayedObjectLevel == 0)
+            // Escape opens the exit prompt only when no overlay is displayed, that is, at MainWindow.
+            if (Input.GetKeyDown(KeyCode.Escape) && StaticVars.DisplayedObjectLevel == ObjectLevel.MainWindow)
             {
                 ToggleExit();
             }
@@ -618,9 +618,9 @@ namespace TalkingSali.GameController
                 ZTweenManager.AudioVolumeTo(BGMAudioSource, 0, 2, true).SetEaseType(ZTweenEaseType.EASE_OUT_QUAD).SetOnFinish(() =>
                  {
                      BGMAudioSource.Stop();
-                     AudioClip bgmAuditOne = BGMAudioSource.gameObject.GetComponent<GameObjectProperty>().audioStorage[1];
+                     AudioClip inGameMusic = BGMAudioSource.gameObject.GetComponent<GameObjectProperty>().audioStorage[1];
                      BGMAudioSource.loop = true;
-                     BGMAudioSource.clip = bgmAuditOne;
+                     BGMAudioSource.clip = inGameMusic;
                  });
             }
         }
