@@ -47,8 +47,7 @@ namespace Renvetra.Onyx.Unity
         /// </summary>
         public AchievementCollection GetAchievement()
         {
-            AchievementCollection collection = new AchievementCollection();
-            return collection;
+            return new AchievementCollection();
         }
 
         public AchievementObject GetAchievement(string achievementId)

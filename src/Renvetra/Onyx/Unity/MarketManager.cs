@@ -45,14 +45,12 @@ namespace Renvetra.Onyx.Unity
 
         public UserInventoryCollection CreateInventory()
         {
-            var inventory = new UserInventoryCollection();
-            return inventory;
+            return new UserInventoryCollection();
         }
 
         public RegShopObject CreateRegShop()
         {
-            var shop = new RegShopObject();
-            return shop;
+            return new RegShopObject();
         }
         
         /// <summary>

@@ -164,9 +164,9 @@ namespace Renvetra.Onyx.Unity.Externals
         /// True only when the key exists and its value is not null. An empty string still counts as
         /// present.
         /// </summary>
-        bool ContainAndNotNull(Dictionary<string, string> array, string key)
+        bool ContainAndNotNull(Dictionary<string, string> payload, string key)
         {
-            return array.ContainsKey(key) && array[key] != null;
+            return payload.ContainsKey(key) && payload[key] != null;
         }
         public void didReceiveConversionDataWithError(string error)
         {

@@ -101,12 +101,12 @@ namespace Renvetra.Onyx.Unity.Object
                         Pages.Add(new LeaderboardPage());
                     }
 
-                    LeaderboardPage lbRow = Pages[page];
+                    LeaderboardPage lbPage = Pages[page];
                     // The requested page is refilled from scratch so rows are not duplicated when
                     // it is reloaded.
-                    if (lbRow.Rows.Count != 0)
+                    if (lbPage.Rows.Count != 0)
                     {
-                        lbRow.Rows.Clear();
+                        lbPage.Rows.Clear();
                     }
 
                     // populate the page data with rows
@@ -117,7 +117,7 @@ namespace Renvetra.Onyx.Unity.Object
                         row.Profile.UserId = lbd.UserId.ToString();
                         row.Number = lbd.No;
                         row.Score = lbd.Score;
-                        lbRow.Rows.Add(row);
+                        lbPage.Rows.Add(row);
                     }
                 }
                 else
